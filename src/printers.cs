@@ -509,7 +509,7 @@ namespace gardeto
         {
             //实例化Socket
             Socket sSend = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            IPEndPoint send = new IPEndPoint(IPAddress.Parse("224.0.0.251"), 5353); //向组播地址发送数据报
+            IPEndPoint send = new IPEndPoint(IPAddress.Parse(func.IniReadConfValue("mDNS", "ip")), 5353); //向组播地址发送数据报
 
             // The fixed source port 52684 means two probes on the same address at the same time
             // would collide.
