@@ -8,11 +8,10 @@ namespace gardeto
     /// </summary>
     class Program
     {
-        static string lang()
+        // get_Language is stored one-based; get_status_text takes the index.
+        static int lang()
         {
-            // get_Language is stored one-based; get_status_text takes the index.
-            int stored;
-            return int.TryParse(printers.get_Language(), out stored) ? (stored - 1).ToString() : "1";
+            return int.Parse(printers.get_Language()) - 1;
         }
 
         static string oid_or(string configured, string fallback)
@@ -42,7 +41,7 @@ namespace gardeto
                 case "status/2":
                     string status = net_status.get_status(args[2], oid_or(net_status.get_status_oid_from_name(args[1]), net_status.oid_status));
                     Console.WriteLine(status);
-                    print(printers.get_status_text(status, int.Parse(lang())));
+                    print(printers.get_status_text(status, lang()));
                     break;
                 case "drum/2":
                     Console.WriteLine(net_status.get_drum(args[2], oid_or(net_status.get_drum_oid_from_name(args[1]), net_status.oid_drum)));
@@ -75,7 +74,7 @@ namespace gardeto
                     Console.WriteLine(printers.get_devpath_from_usbport(args[1]));
                     break;
                 case "text/1":
-                    print(printers.get_status_text(args[1], int.Parse(lang())));
+                    print(printers.get_status_text(args[1], lang()));
                     break;
                 case "lang/1":
                     printers.set_Language(int.Parse(args[1]));
