@@ -694,7 +694,7 @@ namespace gardeto
                 string[] ret = new string[3];
                 StringBuilder retVAL = new StringBuilder(2550);
                 // UNKNOWN_STATUS
-                GetPrivateProfileString("FW_MSG", "4444", "", retVAL, 2550, LanPath);
+                GetPrivateProfileString("FW_MSG", "4444", "-", retVAL, 2550, LanPath);
                 ret[0] = "4444";
                 ret[1] = retVAL.ToString().Split('-')[0];
                 ret[2] = retVAL.ToString().Split('-')[1];

@@ -7,6 +7,7 @@
 #include <string.h>
 #include <strings.h>
 #include <ctype.h>
+#include <sys/stat.h>
 
 static FILE *open_path(const char *path, const char *mode)
 {
@@ -19,10 +20,13 @@ static FILE *open_path(const char *path, const char *mode)
     return f;
 }
 
-/* The whole file as text, or "" when it can't be read. */
+/* The whole file as text, or "" when it can't be read or is no file, such as a folder. */
 static char *read_all(const char *path)
 {
     FILE *f = open_path(path, "rb");
+    struct stat st;
+    if (f && (fstat(fileno(f), &st) != 0 || !S_ISREG(st.st_mode)))
+        fclose(f), f = NULL;
     long n = 0;
     if (f && fseek(f, 0, SEEK_END) == 0)
         n = ftell(f), rewind(f);

@@ -29,6 +29,12 @@ namespace gardeto
         }
 
         [Fact]
+        public void status_text_of_a_language_with_no_file_is_unknown()
+        {
+            Assert.Equal(new[] { "4444", "", "" }, printers.get_status_text("4444", 2));
+        }
+
+        [Fact]
         public void device_settings_come_from_conf_ini()
         {
             func.IniWriteConfValue("TESTMODEL", "status_net", net_status.oid_status);
