@@ -268,9 +268,11 @@ namespace gardeto
             string[] ret = new string[0];
             try
             {
-                RegistryKey regkey = Registry.LocalMachine.OpenSubKey(key);
-                // 指定要检索的子项名称
-                ret = regkey.GetSubKeyNames();
+                using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(key))
+                {
+                    // 指定要检索的子项名称
+                    ret = regkey.GetSubKeyNames();
+                }
             }
             catch (Exception)
             {
@@ -288,8 +290,11 @@ namespace gardeto
             try
             {
                 bool flag = false;
-                RegistryKey regkey = Registry.LocalMachine.OpenSubKey(keyall);
-                string[] tmpsubkey = regkey.GetValueNames();
+                string[] tmpsubkey;
+                using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(keyall))
+                {
+                    tmpsubkey = regkey.GetValueNames();
+                }
                 for(int i = 0;i< tmpsubkey.Length; ++i)
                 {
                     if(tmpsubkey[i].ToUpper().Equals(key.ToUpper()))
@@ -366,6 +371,7 @@ namespace gardeto
             {
                 try
                 {
+                    dicsvr.Clear();
                     ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer").Get();
                     List<string> drivernames = func.IniGetDeviceList();
                     foreach (ManagementObject prn in prnCollection)
@@ -432,9 +438,11 @@ namespace gardeto
         {
             try
             {
-                RegistryKey rk = Registry.LocalMachine.OpenSubKey(key);
-                string name = rk.GetValue(subkey).ToString();
-                return name;
+                using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(key))
+                {
+                    string name = rk.GetValue(subkey).ToString();
+                    return name;
+                }
             }
             catch (Exception)
             {
@@ -509,37 +517,37 @@ namespace gardeto
         {
             //实例化Socket
             Socket sSend = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            IPEndPoint send = new IPEndPoint(IPAddress.Parse(func.IniReadConfValue("mDNS", "ip")), 5353); //向组播地址发送数据报
-
-            // The fixed source port 52684 means two probes on the same address at the same time
-            // would collide.
-            sSend.Bind(new IPEndPoint(IPAddress.Parse(ipnow), 52684));
-
-            List<byte> sb = new List<byte>();
-            sb.AddRange(new byte[2]);
-            sb.Add((byte)1);
-            sb.AddRange(new byte[2]);
-            sb.Add((byte)1);
-            sb.AddRange(new byte[2]);
-            sb.AddRange(new byte[2]);
-            sb.AddRange(new byte[2]);
-            sb.AddRange(new byte[] { 0xf, 0x5f, 0x70, 0x64, 0x6c, 0x2d, 0x64, 0x61, 0x74, 0x61, 0x73, 0x74, 0x72, 0x65, 0x61, 0x6d, 0x4, 0x5f, 0x74, 0x63, 0x70, 0x5, 0x6c, 0x6f, 0x63, 0x61, 0x6c, 0, 0, 0xc, 0x80, 0x1 });
-
-            byte[] buffer2 = new byte[2048];
-            IPEndPoint sendIPEndPoint = new IPEndPoint(IPAddress.Any, 0);
-            EndPoint server = (EndPoint)sendIPEndPoint;
-            sSend.ReceiveTimeout = 1000;//1秒
-            sSend.Blocking = true;
-            sSend.SendTo(sb.ToArray(), send); //发送数据
-
-            Console.WriteLine("from " + ipnow + " send mDNS to");
-
-            // Up to 30 receives with a 1 s timeout each. The first timeout throws into the catch
-            // and ends listening, so a quiet network costs about 1 s per interface.
-            byte timeout_time = 30;
-            int rlen = 0;
             try
             {
+                IPEndPoint send = new IPEndPoint(IPAddress.Parse(func.IniReadConfValue("mDNS", "ip")), 5353); //向组播地址发送数据报
+
+                // The fixed source port 52684 means two probes on the same address at the same time
+                // would collide.
+                sSend.Bind(new IPEndPoint(IPAddress.Parse(ipnow), 52684));
+
+                List<byte> sb = new List<byte>();
+                sb.AddRange(new byte[2]);
+                sb.Add((byte)1);
+                sb.AddRange(new byte[2]);
+                sb.Add((byte)1);
+                sb.AddRange(new byte[2]);
+                sb.AddRange(new byte[2]);
+                sb.AddRange(new byte[2]);
+                sb.AddRange(new byte[] { 0xf, 0x5f, 0x70, 0x64, 0x6c, 0x2d, 0x64, 0x61, 0x74, 0x61, 0x73, 0x74, 0x72, 0x65, 0x61, 0x6d, 0x4, 0x5f, 0x74, 0x63, 0x70, 0x5, 0x6c, 0x6f, 0x63, 0x61, 0x6c, 0, 0, 0xc, 0x80, 0x1 });
+
+                byte[] buffer2 = new byte[2048];
+                IPEndPoint sendIPEndPoint = new IPEndPoint(IPAddress.Any, 0);
+                EndPoint server = (EndPoint)sendIPEndPoint;
+                sSend.ReceiveTimeout = 1000;//1秒
+                sSend.Blocking = true;
+                sSend.SendTo(sb.ToArray(), send); //发送数据
+
+                Console.WriteLine("from " + ipnow + " send mDNS to");
+
+                // Up to 30 receives with a 1 s timeout each. The first timeout throws into the catch
+                // and ends listening, so a quiet network costs about 1 s per interface.
+                byte timeout_time = 30;
+                int rlen = 0;
                 while (timeout_time > 0)
                 {
                     Console.WriteLine("start recv " + timeout_time);
