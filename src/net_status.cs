@@ -232,16 +232,16 @@ namespace gardeto
         /// Returns the input unchanged when it already parses as dotted IPv4, otherwise the first
         /// DNS address, or "" on any failure, including an empty AddressList.
         /// </summary>
-        public static string domian_2_ip(string domm)
+        public static string domian_2_ip(string domain)
         {
             try
             {
-                if (check_ip_ok(domm))
+                if (check_ip_ok(domain))
                 {
-                    return domm;
+                    return domain;
                 }
                 string ipa = "";
-                System.Net.IPHostEntry myHost = System.Net.Dns.GetHostEntry(domm);
+                System.Net.IPHostEntry myHost = System.Net.Dns.GetHostEntry(domain);
                 System.Net.IPEndPoint IP = new System.Net.IPEndPoint(myHost.AddressList[0], 0);
                 ipa = IP.Address.ToString();
                 return ipa;
@@ -252,16 +252,16 @@ namespace gardeto
             }
         }
 
-        public static bool check_ip_ok(string ipip)
+        public static bool check_ip_ok(string ip)
         {
             System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^[0-9]\d*$");
             try
             {
-                if (!ipip.Contains('.'))
+                if (!ip.Contains('.'))
                 {
                     return false;
                 }
-                string[] ipsplit = ipip.Split('.');
+                string[] ipsplit = ip.Split('.');
                 if (4 != ipsplit.Length)
                 {
                     return false;

@@ -43,11 +43,11 @@ namespace gardeto
                 ManagementObjectCollection printJobList = objSearcher.Get();
                 foreach (ManagementObject printObject in printJobList)
                 {
-                    string xxnameee = (string)printObject.GetPropertyValue("DriverName");
-                    string xxinname = (string)printObject.GetPropertyValue("name");
+                    string drivername = (string)printObject.GetPropertyValue("DriverName");
+                    string jobname = (string)printObject.GetPropertyValue("name");
                     // A job with a null DriverName throws here, which the catch reports as
                     // printing.
-                    if (xxnameee.Equals(ipOrDomainOrName))
+                    if (drivername.Equals(ipOrDomainOrName))
                     {
                         string status = (string)printObject.GetPropertyValue("JobStatus");
                         if (status == null)
@@ -89,11 +89,11 @@ namespace gardeto
                 ManagementObjectCollection printJobList = objSearcher.Get();
                 foreach (ManagementObject printObject in printJobList)
                 {
-                    string xxnameee = (string)printObject.GetPropertyValue("DriverName");
-                    string xxinname = (string)printObject.GetPropertyValue("name");
-                    if (xxnameee.Equals(ipOrDomainOrName))
+                    string drivername = (string)printObject.GetPropertyValue("DriverName");
+                    string jobname = (string)printObject.GetPropertyValue("name");
+                    if (drivername.Equals(ipOrDomainOrName))
                     {
-                        if (xxinname.ToUpper().Contains(devname.ToUpper() + ","))
+                        if (jobname.ToUpper().Contains(devname.ToUpper() + ","))
                         {   
                             string status = (string)printObject.GetPropertyValue("JobStatus");
                             if (status == null)
@@ -134,12 +134,12 @@ namespace gardeto
                 ManagementObjectCollection printJobList = objSearcher.Get();
                 foreach (ManagementObject printObject in printJobList)
                 {
-                    string xxinname = printObject.Properties["Name"].Value.ToString().Split(',')[0];
-                    if (xxinname.StartsWith(ipOrDomainOrName))
+                    string printername = printObject.Properties["Name"].Value.ToString().Split(',')[0];
+                    if (printername.StartsWith(ipOrDomainOrName))
                     {
                         // Each matching job issues a fresh WMI scan of printers and ports, so the
                         // cost grows with the number of queued jobs.
-                        if (ipnow.Equals(net_status.get_hostaddress_from_name(xxinname)))
+                        if (ipnow.Equals(net_status.get_hostaddress_from_name(printername)))
                         {
                             hav = true;
                             break;
@@ -154,16 +154,16 @@ namespace gardeto
             }
         }
 
-        public static bool check_if_ip(string ipip)
+        public static bool check_if_ip(string ip)
         {
             Regex reg = new Regex(@"^[0-9]\d*$");
             try
             {
-                if (!ipip.Contains('.'))
+                if (!ip.Contains('.'))
                 {
                     return false;
                 }
-                string[] ipsplit = ipip.Split('.');
+                string[] ipsplit = ip.Split('.');
                 if (4 != ipsplit.Length)
                 {
                     return false;
@@ -217,20 +217,20 @@ namespace gardeto
             return (value ?? "").Replace("\\", "\\\\").Replace("'", "\\'");
         }
 
-        public static string get_drivername_from_deviceid(string drn)
+        public static string get_drivername_from_deviceid(string deviceid)
         {
             try
             {
                 // Only the first matching printer is used, and "" comes back when none exists.
-                ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer where deviceid='" + escape_wql(drn) + "'").Get();
+                ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer where deviceid='" + escape_wql(deviceid) + "'").Get();
                 List<string> drivernames = func.IniGetDeviceList();
-                string reInfo = "";
+                string drivername = "";
                 foreach (ManagementObject prn in prnCollection)
                 {
-                    reInfo = (string)prn.GetPropertyValue("DriverName");
+                    drivername = (string)prn.GetPropertyValue("DriverName");
                     break;
                 }
-                return reInfo;
+                return drivername;
             }
             catch (Exception)
             {
@@ -238,19 +238,19 @@ namespace gardeto
             }
         }
 
-        public static string get_portname_from_deviceid(string drn)
+        public static string get_portname_from_deviceid(string deviceid)
         {
             try
             {
-                ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer where deviceid='" + escape_wql(drn) + "'").Get();
+                ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer where deviceid='" + escape_wql(deviceid) + "'").Get();
                 List<string> drivernames = func.IniGetDeviceList();
-                string reInfo = "";
+                string portname = "";
                 foreach (ManagementObject prn in prnCollection)
                 {
-                    reInfo = (string)prn.GetPropertyValue("PortName");
+                    portname = (string)prn.GetPropertyValue("PortName");
                     break;
                 }
-                return reInfo;
+                return portname;
             }
             catch (Exception)
             {
@@ -290,18 +290,18 @@ namespace gardeto
             try
             {
                 bool flag = false;
-                string[] tmpsubkey;
+                string[] valuenames;
                 using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(keyall))
                 {
-                    tmpsubkey = regkey.GetValueNames();
+                    valuenames = regkey.GetValueNames();
                 }
-                for(int i = 0;i< tmpsubkey.Length; ++i)
+                for(int i = 0;i< valuenames.Length; ++i)
                 {
-                    if(tmpsubkey[i].ToUpper().Equals(key.ToUpper()))
+                    if(valuenames[i].ToUpper().Equals(key.ToUpper()))
                     {
                         flag = true;
                         // Setting i past the end stops the loop after the first match.
-                        i = tmpsubkey.Length + 2;
+                        i = valuenames.Length + 2;
                     }
                 }
                 return flag;
@@ -315,15 +315,15 @@ namespace gardeto
         /// <summary>
         /// Scans the USB printer registry folder for entries whose name carries the PID_ and VID_
         /// of tmp.dev_pid and tmp.dev_vid, formats their port number as USBnnn, and returns the
-        /// DeviceInstance of the entry whose port equals drn. Returns "" if nothing matches.
+        /// DeviceInstance of the entry whose port equals the given one. Returns "" if nothing matches.
         /// </summary>
-        public static string get_devpath_from_usbport(string drn)
+        public static string get_devpath_from_usbport(string port)
         {
             try
             {
-                string rettt = "";
+                string ret = "";
                 string[] tmpPrintDevs = getItemsfromReg(G.reg_usb_printer_folder);
-                string tmpusbn = "";
+                string usbport = "";
                 if (tmpPrintDevs.Length > 0)
                 {
                     for (int i = 0; i < tmpPrintDevs.Length; ++i)
@@ -336,11 +336,11 @@ namespace gardeto
                             if (ifExistRegKV(tkey, G.reg_usb_printer_port))
                             {
                                 // port
-                                tmpusbn = string.Format("USB{0:D3}",Convert.ToInt16(getValuefromReg(tkey, G.reg_usb_printer_port)));
-                                if (tmpusbn.ToUpper().Equals(drn.ToUpper()))
+                                usbport = string.Format("USB{0:D3}",Convert.ToInt16(getValuefromReg(tkey, G.reg_usb_printer_port)));
+                                if (usbport.ToUpper().Equals(port.ToUpper()))
                                 {
                                     // port match
-                                    rettt = getValuefromReg(G.reg_usb_printer_folder + tmpPrintDevs[i], "DeviceInstance");
+                                    ret = getValuefromReg(G.reg_usb_printer_folder + tmpPrintDevs[i], "DeviceInstance");
                                     // Setting i past the end stops the loop at the first port
                                     // match.
                                     i = tmpPrintDevs.Length + 3;
@@ -349,7 +349,7 @@ namespace gardeto
                         }
                     }
                 }
-                return rettt;
+                return ret;
             }
             catch (Exception)
             {
@@ -364,21 +364,21 @@ namespace gardeto
         public static List<string> get_printers_installed()
         {
             int i = 0;
-            List<string> dicsvr = new List<string>();
+            List<string> installed = new List<string>();
             // A COMException, which can come from WMI not being ready, is retried once after 2 s.
             // Any other exception ends the loop and returns whatever was collected.
             while (i < 2)
             {
                 try
                 {
-                    dicsvr.Clear();
+                    installed.Clear();
                     ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer").Get();
                     List<string> drivernames = func.IniGetDeviceList();
                     foreach (ManagementObject prn in prnCollection)
                     {
                         string drivername = (string)prn.GetPropertyValue("DriverName");
                         string portname = (string)prn.GetPropertyValue("portName");
-                        string drn = (string)prn.GetPropertyValue("deviceid");
+                        string deviceid = (string)prn.GetPropertyValue("deviceid");
                         string printerName = null;
 
                         Console.WriteLine("DriverName: {0}", drivername);
@@ -393,7 +393,7 @@ namespace gardeto
                                 {
                                     Console.WriteLine("USB: {0}", portname);
                                     Console.WriteLine("Name: {0}", drivername);
-                                    printerName = drn + "(USB)";
+                                    printerName = deviceid + "(USB)";
                                 }
                                 else if (portname.StartsWith("TE") || check_if_ip(portname))
                                 {
@@ -408,11 +408,11 @@ namespace gardeto
                                     printerName = drivername + "(" + portname + ")";
                                 }
                                 Console.WriteLine("printerName: {0}", printerName);
-                                dicsvr.Add(printerName);
+                                installed.Add(printerName);
                             }
                         }
                     }
-                    return dicsvr;
+                    return installed;
                 }
                 catch (System.Runtime.InteropServices.COMException)
                 {
@@ -426,7 +426,7 @@ namespace gardeto
                 }
                 break;
             }
-            return dicsvr;
+            return installed;
         }
         /// <summary> 
         /// 由注册表中都取键值
@@ -525,22 +525,22 @@ namespace gardeto
                 // would collide.
                 sSend.Bind(new IPEndPoint(IPAddress.Parse(ipnow), 52684));
 
-                List<byte> sb = new List<byte>();
-                sb.AddRange(new byte[2]);
-                sb.Add((byte)1);
-                sb.AddRange(new byte[2]);
-                sb.Add((byte)1);
-                sb.AddRange(new byte[2]);
-                sb.AddRange(new byte[2]);
-                sb.AddRange(new byte[2]);
-                sb.AddRange(new byte[] { 0xf, 0x5f, 0x70, 0x64, 0x6c, 0x2d, 0x64, 0x61, 0x74, 0x61, 0x73, 0x74, 0x72, 0x65, 0x61, 0x6d, 0x4, 0x5f, 0x74, 0x63, 0x70, 0x5, 0x6c, 0x6f, 0x63, 0x61, 0x6c, 0, 0, 0xc, 0x80, 0x1 });
+                List<byte> frame = new List<byte>();
+                frame.AddRange(new byte[2]);
+                frame.Add((byte)1);
+                frame.AddRange(new byte[2]);
+                frame.Add((byte)1);
+                frame.AddRange(new byte[2]);
+                frame.AddRange(new byte[2]);
+                frame.AddRange(new byte[2]);
+                frame.AddRange(new byte[] { 0xf, 0x5f, 0x70, 0x64, 0x6c, 0x2d, 0x64, 0x61, 0x74, 0x61, 0x73, 0x74, 0x72, 0x65, 0x61, 0x6d, 0x4, 0x5f, 0x74, 0x63, 0x70, 0x5, 0x6c, 0x6f, 0x63, 0x61, 0x6c, 0, 0, 0xc, 0x80, 0x1 });
 
-                byte[] buffer2 = new byte[2048];
+                byte[] buffer = new byte[2048];
                 IPEndPoint sendIPEndPoint = new IPEndPoint(IPAddress.Any, 0);
                 EndPoint server = (EndPoint)sendIPEndPoint;
                 sSend.ReceiveTimeout = 1000;//1秒
                 sSend.Blocking = true;
-                sSend.SendTo(sb.ToArray(), send); //发送数据
+                sSend.SendTo(frame.ToArray(), send); //发送数据
 
                 Console.WriteLine("from " + ipnow + " send mDNS to");
 
@@ -552,22 +552,22 @@ namespace gardeto
                 {
                     Console.WriteLine("start recv " + timeout_time);
                     timeout_time--;
-                    rlen = sSend.ReceiveFrom(buffer2, ref server);
+                    rlen = sSend.ReceiveFrom(buffer, ref server);
                     if (rlen > 10)
                     {
-                        Console.WriteLine("recv len is " + rlen + " and 1st is " + buffer2[0] + " 2nd is " + buffer2[1] + " 3rd is " + buffer2[2]);
+                        Console.WriteLine("recv len is " + rlen + " and 1st is " + buffer[0] + " 2nd is " + buffer[1] + " 3rd is " + buffer[2]);
                         // Splitting on ':' keeps the IPv4 part of the reply's endpoint.
-                        string myip = server.ToString().Split(':')[0];
-                        List<string> exdev_ip = func.IniGetDeviceList();
-                        string svrMsg = Encoding.ASCII.GetString(buffer2, 0, rlen);
-                        foreach (string tmp1 in exdev_ip)
+                        string devip = server.ToString().Split(':')[0];
+                        List<string> devnames = func.IniGetDeviceList();
+                        string svrMsg = Encoding.ASCII.GetString(buffer, 0, rlen);
+                        foreach (string devname in devnames)
                         {
                             // The first configured name found in the reply wins, and only replies
                             // longer than 10 bytes are checked.
-                            if (svrMsg.Contains(tmp1))
+                            if (svrMsg.Contains(devname))
                             {
-                                mdns.Add(tmp1);
-                                mdns.Add(myip);
+                                mdns.Add(devname);
+                                mdns.Add(devip);
                                 break;
                             }
                         }
