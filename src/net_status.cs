@@ -240,11 +240,8 @@ namespace gardeto
                 {
                     return domain;
                 }
-                string ipa = "";
                 System.Net.IPHostEntry myHost = System.Net.Dns.GetHostEntry(domain);
-                System.Net.IPEndPoint IP = new System.Net.IPEndPoint(myHost.AddressList[0], 0);
-                ipa = IP.Address.ToString();
-                return ipa;
+                return myHost.AddressList[0].ToString();
             }
             catch (Exception)
             {

@@ -44,7 +44,6 @@ namespace gardeto
                 foreach (ManagementObject printObject in printJobList)
                 {
                     string drivername = (string)printObject.GetPropertyValue("DriverName");
-                    string jobname = (string)printObject.GetPropertyValue("name");
                     // A job with a null DriverName throws here, which the catch reports as
                     // printing.
                     if (drivername.Equals(ipOrDomainOrName))
@@ -223,7 +222,6 @@ namespace gardeto
             {
                 // Only the first matching printer is used, and "" comes back when none exists.
                 ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer where deviceid='" + escape_wql(deviceid) + "'").Get();
-                List<string> drivernames = func.IniGetDeviceList();
                 string drivername = "";
                 foreach (ManagementObject prn in prnCollection)
                 {
@@ -243,7 +241,6 @@ namespace gardeto
             try
             {
                 ManagementObjectCollection prnCollection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Printer where deviceid='" + escape_wql(deviceid) + "'").Get();
-                List<string> drivernames = func.IniGetDeviceList();
                 string portname = "";
                 foreach (ManagementObject prn in prnCollection)
                 {
@@ -440,8 +437,7 @@ namespace gardeto
             {
                 using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(key))
                 {
-                    string name = rk.GetValue(subkey).ToString();
-                    return name;
+                    return rk.GetValue(subkey).ToString();
                 }
             }
             catch (Exception)
@@ -527,17 +523,16 @@ namespace gardeto
 
                 List<byte> frame = new List<byte>();
                 frame.AddRange(new byte[2]);
-                frame.Add((byte)1);
+                frame.Add(1);
                 frame.AddRange(new byte[2]);
-                frame.Add((byte)1);
+                frame.Add(1);
                 frame.AddRange(new byte[2]);
                 frame.AddRange(new byte[2]);
                 frame.AddRange(new byte[2]);
                 frame.AddRange(new byte[] { 0xf, 0x5f, 0x70, 0x64, 0x6c, 0x2d, 0x64, 0x61, 0x74, 0x61, 0x73, 0x74, 0x72, 0x65, 0x61, 0x6d, 0x4, 0x5f, 0x74, 0x63, 0x70, 0x5, 0x6c, 0x6f, 0x63, 0x61, 0x6c, 0, 0, 0xc, 0x80, 0x1 });
 
                 byte[] buffer = new byte[2048];
-                IPEndPoint sendIPEndPoint = new IPEndPoint(IPAddress.Any, 0);
-                EndPoint server = (EndPoint)sendIPEndPoint;
+                EndPoint server = new IPEndPoint(IPAddress.Any, 0);
                 sSend.ReceiveTimeout = 1000;//1秒
                 sSend.Blocking = true;
                 sSend.SendTo(frame.ToArray(), send); //发送数据
@@ -597,10 +592,8 @@ namespace gardeto
         public static List<string> getMyIPmsgFormDNS()
         {
             List<string> ret = new List<string>();
-            ret.Clear();
 
             string strHostName = Dns.GetHostName();   //获取本机主机名称
-            IPHostEntry ipEntry = Dns.GetHostEntry(strHostName);
             NetworkInterface[] NetWorkAdapters = NetworkInterface.GetAllNetworkInterfaces();
             // Only IPv4 unicast addresses that also resolve from the host name are kept, which
             // drops adapters that DNS does not list.
@@ -719,8 +712,7 @@ namespace gardeto
         public static void set_Language(int lan)
         {
             // Stored one-based, so a language index of 0 is written as "1".
-            string tmpd = (lan + 1).ToString();
-            func.IniWriteConfValue("Language", "monitor", tmpd);
+            func.IniWriteConfValue("Language", "monitor", (lan + 1).ToString());
         }
     }
 }
